@@ -141,7 +141,14 @@ namespace GalleNex
             DirectoryInfo dir = new DirectoryInfo(path);
             foreach (FileInfo file in dir.GetFiles())
             {
-                File.Delete(file.FullName);
+                try
+                {
+                    File.Delete(file.FullName);
+                }
+                catch (IOException)
+                {
+                    //文件被占用时跳过
+                }
             }
             foreach (DirectoryInfo subdir in dir.GetDirectories())
             {
@@ -155,7 +162,7 @@ namespace GalleNex
             startInfo.FileName = "cmd.exe";
             startInfo.Arguments = "/c " + cmd;
             startInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            Process.Start(startInfo);
+            Process.Start(startInfo)?.Dispose();
         }
 
         // 清空IE临时文件 
