@@ -69,7 +69,7 @@ namespace GalleNex
             this.webBrowser1 = new System.Windows.Forms.WebBrowser();
             this.SuspendLayout();
 
-            int[] pmWH = Utils.getWidth();//屏幕不同分辨率
+            int[] pmWH = Utils.getScreenSize();//屏幕不同分辨率
             int height = pmWH[1];
             int width = (1080 * height) / 1920;
 
